@@ -1,0 +1,21 @@
+using System.Web;
+using System.Web.Http;
+
+namespace MyWebApi
+{
+    public class WebApiApplication : System.Web.HttpApplication
+    {
+
+
+        protected void Application_Start()
+        {
+            GlobalConfiguration.Configure(WebApiConfig.Register);
+
+        }
+
+
+  
+
+
+    }
+}

@@ -1,0 +1,17 @@
+namespace MyWebApi.Models
+{
+    using System;
+    
+    public class MainVouncher_temp
+    {
+        public Nullable<int> VID { get; set; }
+        public Nullable<int> SID { get; set; }
+        public string StartDate { get; set; }
+        public string Vname { get; set; }
+        public string Mname { get; set; }
+        public Nullable<int> Amount { get; set; }
+        public Nullable<int> TotalMonth { get; set; }
+        public Nullable<int> PayPrMonth { get; set; }
+        public string Description { get; set; }
+    }
+}

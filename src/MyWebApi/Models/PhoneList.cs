@@ -1,0 +1,19 @@
+namespace MyWebApi.Models
+{
+    using System;
+    
+    public class PhoneList
+    {
+        public Nullable<int> PID { get; set; }
+        public Nullable<int> BID { get; set; }
+        public string BName { get; set; }
+        public Nullable<int> MID { get; set; }
+        public string Mname { get; set; }
+        public Nullable<int> Ram { get; set; }
+        public Nullable<int> Storage { get; set; }
+        public Nullable<int> PrePrices { get; set; }
+        public Nullable<int> CurrPrices { get; set; }
+        public string Photo { get; set; }
+        public string Descriptions { get; set; }
+    }
+}

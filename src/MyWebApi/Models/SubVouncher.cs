@@ -1,0 +1,13 @@
+namespace MyWebApi.Models
+{
+    using System;
+    
+    public class SubVouncher
+    {
+        public Nullable<int> SVID { get; set; }
+        public Nullable<int> VID { get; set; }
+        public string PayDate { get; set; }
+        public Nullable<int> PayAmount { get; set; }
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace MyWebApi.Models
+{
+    using System;
+    
+    public class Supplier
+    {
+        public Nullable<int> SupplierID { get; set; }
+        public string PhList { get; set; }
+    }
+}
