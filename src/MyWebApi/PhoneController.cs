@@ -2,9 +2,12 @@ using MyWebApi.Models;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Migrations;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Web;
 using System.Web.Http;
 
 namespace MyWebApi
@@ -134,8 +137,14 @@ namespace MyWebApi
         [Route("api/Image")]
         public HttpResponseMessage GetImage(int id)
         {
-            var response = new HttpResponseMessage(HttpStatusCode.OK);
-            return response;
+            using (RMIEntities entities = new RMIEntities())
+            {
+                string path = HttpContext.Current.Server.MapPath("~/" + entities.Phones.Find(id).Photo);
+                var response = new HttpResponseMessage(HttpStatusCode.OK);
+                response.Content = new ByteArrayContent(File.ReadAllBytes(path));
+                response.Content.Headers.ContentType = new MediaTypeHeaderValue(MimeMapping.GetMimeMapping(path));
+                return response;
+            }
         }
 
 

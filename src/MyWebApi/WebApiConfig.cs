@@ -14,7 +14,7 @@ namespace MyWebApi
 
             config.Routes.MapHttpRoute(
               name: "PhoneController",
-              routeTemplate: "api/PhoneController/{id}",
+              routeTemplate: "api/{controller}/{id}",
               defaults: new { id = RouteParameter.Optional }
           );
 

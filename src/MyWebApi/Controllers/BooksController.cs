@@ -1,23 +1,22 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Mvc;
+using System.Web.Http;
 using MyWebAPI.Controllers;
 using System.Data;
 using MyWebAPI.Models;
 
 namespace MyWebAPI.Controllers
 {
-    [Route("api/Books")]
-    public class BooksController : Controller
+    [RoutePrefix("api/Books")]
+    public class BooksController : ApiController
     {
-        [HttpGet]
+        [HttpGet, Route("")]
         public string Test()
         {
             return "Api Books route /api/Books/GetBooks successfully working";
         }
 
-        [HttpGet("GetBooks")]
+        [HttpGet, Route("GetBooks")]
         public List<Book> GetBooks()
         {
             DBConnect theDB = new DBConnect();
@@ -43,7 +42,7 @@ namespace MyWebAPI.Controllers
             return listOfBooks;
         }
 
-        [HttpGet("GetReviews")]
+        [HttpGet, Route("GetReviews")]
         public List<Review> GetReviews()
         {
             DBConnect theDB = new DBConnect();
@@ -66,13 +65,12 @@ namespace MyWebAPI.Controllers
             return listOfReviews;
         }
 
-        [HttpPost("AddBook")]
+        [HttpPost, Route("AddBook")]
         public bool Post([FromBody] Book theBook)
         {
             DBConnect theDB = new DBConnect();
             string sql = "INSERT INTO Books (Id, Title, AuthorFirstName, AuthorLastName, Description, Genre, Category, PublishDate, Image) VALUES (" +
                 theBook.BookID + ", '" + EscapeSql(theBook.Title) + "', '" + EscapeSql(theBook.AuthorFirstName) + "', '" + EscapeSql(theBook.AuthorLastName) + "', '" + EscapeSql(theBook.Description) + "', '" + EscapeSql(theBook.Genre) + "', '" + EscapeSql(theBook.Category) + "', '" + EscapeSql(theBook.PublishDate) + "', '" + EscapeSql(theBook.Image) + "')";
-            DataSet theData = theDB.GetDataSet(sql);
             int result = theDB.DoUpdate(sql);
 
             if (result > 0)
@@ -81,13 +79,12 @@ namespace MyWebAPI.Controllers
                 return false;
         }
 
-        [HttpPost("AddReview")]
+        [HttpPost, Route("AddReview")]
         public bool Post([FromBody] Review theReview)
         {
             DBConnect theDB = new DBConnect();
             string sql = "INSERT INTO Reviews (Id, BookTitle, BookID, UserID, Rating, Review) VALUES (" +
                 theReview.ReviewID + ", '" + EscapeSql(theReview.BookTitle) + "', " + theReview.BookID + ", '" + EscapeSql(theReview.UserID) + "', " +  theReview.Rating + ", '" + EscapeSql(theReview.TextReview) + "')";
-            DataSet theData = theDB.GetDataSet(sql);
             int result = theDB.DoUpdate(sql);
 
             if (result > 0)
@@ -96,12 +93,11 @@ namespace MyWebAPI.Controllers
                 return false;
         }
 
-        [HttpDelete("DeleteReview/{reviewID}")]
+        [HttpDelete, Route("DeleteReview/{reviewID}")]
         public bool DeleteReview(int reviewID)
         {
             DBConnect theDB = new DBConnect();
             string sql = "DELETE FROM Reviews WHERE Id = " + reviewID;
-            DataSet theData = theDB.GetDataSet(sql);
             int result = theDB.DoUpdate(sql);
 
             if (result > 0)
@@ -109,12 +105,11 @@ namespace MyWebAPI.Controllers
             else
                 return false;
         }
-                [HttpDelete("DeleteBook/{bookID}")]
+                [HttpDelete, Route("DeleteBook/{bookID}")]
         public bool DeleteBook(int bookID)
         {
             DBConnect theDB = new DBConnect();
             string sql = "DELETE FROM Books WHERE Id = " + bookID;
-            DataSet theData = theDB.GetDataSet(sql);
             int result = theDB.DoUpdate(sql);
 
             if (result > 0)

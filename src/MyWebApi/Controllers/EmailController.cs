@@ -32,11 +32,7 @@ namespace MyWebAPI.Controllers
                     string templateText = File.ReadAllText(ResolveTemplatePath(HttpContext.Current.Server.MapPath("~/Templates/"), eachSubscription.EmailTemplate + "." + "cshtml"));
                     eachSubscription.EmailBody = Razor.Parse(templateText, ErrorDetailsObject);
                     eachSubscription.EmailSubject = Razor.Parse("@MyWebAPI.Resources.Language.ErrorEmailTitle");
-                    SmtpClient smtp = new SmtpClient("smtp.gmail.com", 587)
-                    {
-                        Credentials = new NetworkCredential("sender@mail.example", "password"),
-                        EnableSsl = true
-                    };
+                    SmtpClient smtp = new SmtpClient();
                    
                    
                     MailMessage message = new MailMessage

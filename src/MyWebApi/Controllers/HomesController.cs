@@ -1,21 +1,20 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using Microsoft.AspNetCore.Http;
-using Microsoft.AspNetCore.Mvc;
+using System.Web.Http;
 using MyWebAPI.Models;
 
 namespace MyWebAPI.Controllers
 {
-    [Route("api/Homes")]
-    public class HomesController : Controller
+    [RoutePrefix("api/Homes")]
+    public class HomesController : ApiController
     {
-        [HttpGet]
+        [HttpGet, Route("")]
         public string Test()
         {
             return("Api Books route /api/Homes successfully working");
         }
-        [HttpPost("AddHome")]
+        [HttpPost, Route("AddHome")]
         public bool Post([FromBody]Home theHome)
         {
             DBConnect DB = new DBConnect();
@@ -43,7 +42,7 @@ namespace MyWebAPI.Controllers
                 return false;
 
         }
-        [HttpGet("GetHomes")]
+        [HttpGet, Route("GetHomes")]
         public List<Home> GetHomes()
         {
             DBConnect DB = new DBConnect();
@@ -72,7 +71,7 @@ namespace MyWebAPI.Controllers
             return homes;
         }
 
-        [HttpGet("GetHomesByCategory/{category}")]
+        [HttpGet, Route("GetHomesByCategory/{category}")]
         public List<Home> GetHomesByCategory(string category)
         {
             DBConnect DB = new DBConnect();
@@ -104,7 +103,7 @@ namespace MyWebAPI.Controllers
             return homes;
         }
 
-        [HttpGet("GetHomesByZipCode/{zipCode}")]
+        [HttpGet, Route("GetHomesByZipCode/{zipCode}")]
         public List<Home> GetHomesByZipCode(string zipCode)
         {
             DBConnect DB = new DBConnect();
@@ -136,7 +135,7 @@ namespace MyWebAPI.Controllers
             return homes;
         }
 
-        [HttpGet("GetHomesBySearch/{price}/{squareFeet}/{numBedrooms}/{numBathrooms}")]
+        [HttpGet, Route("GetHomesBySearch/{price}/{squareFeet}/{numBedrooms}/{numBathrooms}")]
         public List<Home> GetHomesBySearch(int price, int squareFeet, int numBedrooms, int numBathrooms)
         {
             DBConnect DB = new DBConnect();
@@ -165,7 +164,7 @@ namespace MyWebAPI.Controllers
             return homes;
         }
 
-        [HttpGet("GetHomeByID/{homeID}")]
+        [HttpGet, Route("GetHomeByID/{homeID}")]
         public Home GetHomeByID(int homeID)
         {
             DBConnect DB = new DBConnect();
@@ -191,7 +190,7 @@ namespace MyWebAPI.Controllers
           
             return anHome;
         }
-        [HttpPut("UpdateHome/{homeID}")]
+        [HttpPut, Route("UpdateHome/{homeID}")]
         public bool UpdateHome([FromBody]Home theHome)
         {
             DBConnect DB = new DBConnect();
@@ -217,7 +216,7 @@ namespace MyWebAPI.Controllers
             else
                 return false;
         }
-        [HttpDelete("DeleteHome/{homeID}")]
+        [HttpDelete, Route("DeleteHome/{homeID}")]
         public bool DeleteHome(int homeID)
         {
             DBConnect DB = new DBConnect();

@@ -1,0 +1,1 @@
+<%@ Application Inherits="MyWebApi.WebApiApplication" Language="C#" %>
