@@ -121,10 +121,12 @@ class Session
                     command.ExecuteNonQuery();
         }
         reply.EnvChange(1, database, "master");
-        reply.Byte(0xE3); reply.UShort(1 + 1 + Collation.Length + 1); reply.Byte(7); reply.Byte((byte)Collation.Length); reply.Bytes(Collation); reply.Byte(0);
+        var collation = new Writer();
+        collation.Byte(7); collation.Byte((byte)Collation.Length); collation.Bytes(Collation); collation.Byte(0);
+        reply.Token(0xE3, collation);
         var ack = new Writer();
         ack.Byte(1); ack.Bytes(0x74, 0x00, 0x00, 0x04); ack.BVarChar("SQL Server stand-in"); ack.Bytes(16, 0, 0x03, 0xE8);
-        reply.Byte(0xAD); reply.UShort(ack.Length); reply.Bytes(ack.ToArray());
+        reply.Token(0xAD, ack);
         reply.EnvChange(4, PacketSize.ToString(), PacketSize.ToString());
         reply.Done(0xFD, 0, 0, 0);
     }
@@ -146,7 +148,7 @@ class Session
         }
         else
             throw new InvalidDataException("transaction request " + request);
-        reply.Byte(0xE3); reply.UShort(envChange.Length); reply.Bytes(envChange.ToArray());
+        reply.Token(0xE3, envChange);
         reply.Done(0xFD, 0, 0, 0);
     }
 
@@ -265,6 +267,7 @@ class Writer
     public void Bytes(params byte[] values) => buffer.Write(values);
     public void UShort(int value) => Bytes(BitConverter.GetBytes((ushort)value));
     public void BVarChar(string value) { Byte((byte)value.Length); Bytes(Encoding.Unicode.GetBytes(value)); }
+    public void Token(byte token, Writer body) { Byte(token); UShort(body.Length); Bytes(body.ToArray()); }
 
     public void EnvChange(byte type, string newValue, string oldValue)
     {
@@ -282,7 +285,7 @@ class Writer
         error.Bytes(BitConverter.GetBytes(50000)); error.Byte(1); error.Byte(16);
         error.UShort(message.Length); error.Bytes(Encoding.Unicode.GetBytes(message));
         error.BVarChar(""); error.BVarChar(""); error.Bytes(BitConverter.GetBytes(1));
-        Byte(0xAA); UShort(error.Length); Bytes(error.ToArray());
+        Token(0xAA, error);
     }
 
     // COLMETADATA and ROW tokens: a column whose first non-null value is an integer as INT, any other as NVARCHAR
