@@ -9,6 +9,7 @@ namespace MyWebAPI {
         SqlCommand objCmd;
         SqlDataReader objDataReader;
         DataSet ds;
+        SqlDataAdapter da;//the adapter that filled ds, so CommitDataSet can write it back.
 
         string SqlConnectString = ("server=127.0.0.1,5555;Database=HomesDatabase;User id=<db-user>;Password=<db-password>");
         public DBConnect()
@@ -21,6 +22,7 @@ namespace MyWebAPI {
             DataSet theDataSet=new DataSet();
             theTable.Fill(theDataSet);
             ds = theDataSet;
+            da = theTable;
 
             return theDataSet;
         }
@@ -31,6 +33,7 @@ namespace MyWebAPI {
             DataSet theDataSet = new DataSet();
             theTable.Fill(theDataSet);
             ds = theDataSet;
+            da = theTable;
             theRecordCount = ds.Tables[0].Rows.Count;
             return theDataSet;
         }
@@ -42,6 +45,7 @@ namespace MyWebAPI {
                 DataSet theDataSet = new DataSet();
                 theTable.Fill(theDataSet);
                 ds = theDataSet;
+                da = theTable;
                 theRecordCount = ds.Tables[0].Rows.Count;
                 theErrorMessage = "";
                 return theDataSet;
@@ -67,6 +71,7 @@ namespace MyWebAPI {
             }
             catch (Exception)
             {
+                myConnectionSql.Close();
                 return -1;
             }
         }
@@ -84,6 +89,7 @@ namespace MyWebAPI {
             }
             catch (Exception)
             {
+                theCommandObject.Connection.Close();
                 return -1;
             }
 
@@ -94,12 +100,13 @@ namespace MyWebAPI {
             SqlDataAdapter theTable = new SqlDataAdapter(theCommand);
             DataSet theDataSet = new DataSet();
             theTable.Fill(theDataSet);
-            ds = theDataSet;//assign class DataSet ds to local DataSet so GetRow and GetField work.
+            ds = theDataSet;//assign class DataSet ds to local DataSet so GetRows and GetField work.
+            da = theTable;
             return theDataSet;
         }
         public DataRow GetRow(DataSet theDataSet, int theRow)
         {
-            DataTable theTable = ds.Tables[0];
+            DataTable theTable = theDataSet.Tables[0];
             DataRow theDataRow = theTable.Rows[theRow];
             return theDataRow;
         }
@@ -120,14 +127,23 @@ namespace MyWebAPI {
 
         public void CommitDataSet(DataSet theDataSet)
         { // Note: MSDN says that this process does not completely work in all cases.
-            SqlDataAdapter theDataAdapter = new SqlDataAdapter();
+            SqlDataAdapter theDataAdapter = da;
+            SqlCommandBuilder theCommandBuilder = new SqlCommandBuilder(theDataAdapter);
             theDataAdapter.Update(theDataSet);
         }
         public object ExecuteScalarFunction(SqlCommand theCommand)
         {
             theCommand.Connection = myConnectionSql;
             object returnValue;
-            returnValue = theCommand.ExecuteScalar();
+            myConnectionSql.Open();
+            try
+            {
+                returnValue = theCommand.ExecuteScalar();
+            }
+            finally
+            {
+                myConnectionSql.Close();
+            }
             return returnValue;
         }
         public SqlConnection GetConnection()

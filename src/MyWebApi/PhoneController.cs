@@ -139,7 +139,10 @@ namespace MyWebApi
         {
             using (RMIEntities entities = new RMIEntities())
             {
-                string path = HttpContext.Current.Server.MapPath("~/" + entities.Phones.Find(id).Photo);
+                Phone phone = entities.Phones.Find(id);
+                if (phone == null)
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                string path = HttpContext.Current.Server.MapPath("~/" + phone.Photo);
                 var response = new HttpResponseMessage(HttpStatusCode.OK);
                 response.Content = new ByteArrayContent(File.ReadAllBytes(path));
                 response.Content.Headers.ContentType = new MediaTypeHeaderValue(MimeMapping.GetMimeMapping(path));
@@ -156,7 +159,10 @@ namespace MyWebApi
         {
             using (RMIEntities entities = new RMIEntities())
             {
-                string lst = entities.Suppliers.Find(suppID).PhList;
+                Supplier supplier = entities.Suppliers.Find(suppID);
+                if (supplier == null)
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                string lst = supplier.PhList;
                 var message = Request.CreateResponse(HttpStatusCode.OK, lst);
                 return message;
             }

@@ -46,9 +46,10 @@ public class EmailTests
     }
 
     [Fact]
-    public async Task UnknownTemplateSendsNoMail()
+    public async Task UnknownTemplateSendsNoMailAndFails()
     {
-        await Post(Entry("nobody@shop.test", "NoSuchTemplate", null, ("Lost", "high")));
+        HttpResponseMessage failed = await Site.Http.PostAsJsonAsync("api/Email", new { email = new[] { Entry("nobody@shop.test", "NoSuchTemplate", null, ("Lost", "high")) } });
+        Assert.Equal(HttpStatusCode.InternalServerError, failed.StatusCode);
         await Post(Entry("marker@shop.test", "ErrorSummary", null, ("Marker", "low")));
 
         string[] mails = await Mails("Marker");

@@ -57,6 +57,7 @@ public class PhoneTests
             HttpResponseMessage response = await Site.Http.GetAsync("api/Image?id=31");
             Assert.Equal("image/png", response.Content.Headers.ContentType.MediaType);
             Assert.Equal(png, await response.Content.ReadAsByteArrayAsync());
+            Assert.Equal(HttpStatusCode.NotFound, (await Site.Http.GetAsync("api/Image?id=39")).StatusCode);
         }
         finally
         {
@@ -90,6 +91,7 @@ public class PhoneTests
         Site.Seed("INSERT INTO Suppliers (SupplierID, PhList) VALUES (61, @p0)", "21,22");
         Assert.Contains(61, Site.Ids(await Site.Get("api/Suppliers"), "SupplierID"));
         Assert.Equal("21,22", (await Site.Get("api/Supplier?suppID=61")).GetString());
+        Assert.Equal(HttpStatusCode.NotFound, (await Site.Http.GetAsync("api/Supplier?suppID=69")).StatusCode);
 
         (await Site.Http.PostAsJsonAsync("api/NewSupplier", new { SupplierID = 62, PhList = "31" })).EnsureSuccessStatusCode();
         Assert.Equal("31", (await Site.Get("api/Supplier?suppID=62")).GetString());

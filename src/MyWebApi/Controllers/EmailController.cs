@@ -55,7 +55,7 @@ namespace MyWebAPI.Controllers
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

@@ -191,7 +191,7 @@ namespace MyWebAPI.Controllers
             return anHome;
         }
         [HttpPut, Route("UpdateHome/{homeID}")]
-        public bool UpdateHome([FromBody]Home theHome)
+        public bool UpdateHome(int homeID, [FromBody]Home theHome)
         {
             DBConnect DB = new DBConnect();
             SqlCommand objCommand = new SqlCommand();
@@ -208,7 +208,7 @@ namespace MyWebAPI.Controllers
             objCommand.Parameters.AddWithValue("@Availability", theHome.Availability ?? "");
             objCommand.Parameters.AddWithValue("@Category", theHome.Category ?? "");
             objCommand.Parameters.AddWithValue("@ZipCode", theHome.ZipCode);
-            objCommand.Parameters.AddWithValue("@HomeID", theHome.HomeID);
+            objCommand.Parameters.AddWithValue("@HomeID", homeID);
             int nums = DB.DoUpdateUsingCmdObj(objCommand);
 
             if (nums > 0)

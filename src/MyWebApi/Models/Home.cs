@@ -28,7 +28,7 @@ namespace MyWebAPI.Models
             this.YearBuilt = 0;
             this.Image = "No Image Link";
             this.Availability = "No Availability";
-            this.Category = "No Availability";
+            this.Category = "No Category";
             this.ZipCode = 0;
         }
         public Home(int homeID, string owner, string address, string description, int price, int squarefeet, int numBedrooms, int numBathrooms, int yearBuilt, string image, string availability, string category, int zipcode)

@@ -74,7 +74,7 @@ namespace MyWebAPI.Resources {
         /// <returns>Corresponding localized string of the severity.</returns>
         public static string GetSeverityValue(string severity)
         {
-            switch (severity.ToLower())
+            switch (severity.ToLowerInvariant())
             {
                 case "high":
                     return High;
