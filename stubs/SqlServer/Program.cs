@@ -271,7 +271,9 @@ class Writer
 
     public void EnvChange(byte type, string newValue, string oldValue)
     {
-        Byte(0xE3); UShort(3 + 2 * (newValue.Length + oldValue.Length)); Byte(type); BVarChar(newValue); BVarChar(oldValue);
+        var body = new Writer();
+        body.Byte(type); body.BVarChar(newValue); body.BVarChar(oldValue);
+        Token(0xE3, body);
     }
 
     public void Done(byte token, int status, int command, long count)
