@@ -33,8 +33,8 @@ namespace MyWebApi
 
             try
             {
-                double income = db.SuIncomes.Where(p => p.SID == log.SID).Sum(p => (int?)p.Income) ?? 0;
-                double outcome = db.SuOutcomes.Where(p => p.SID == log.SID).Sum(p => (int?)p.Outcome) ?? 0;
+                double income = db.SuIncomes.Where(p => p.SID == log.SID).Sum(p => p.Income) ?? 0;
+                double outcome = db.SuOutcomes.Where(p => p.SID == log.SID).Sum(p => p.Outcome) ?? 0;
                 double opening_bonous = db.Supers.Where(p => p.SID == log.SID).First().OpeningBonus ?? 0;
                 double output = income - outcome + opening_bonous;
                 return Ok(new { log.SID, log.NickName, output });
