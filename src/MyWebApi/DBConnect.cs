@@ -18,22 +18,22 @@ namespace MyWebAPI {
         }
         public DataSet GetDataSet(String SqlSelect)
         {
-            SqlDataAdapter theTable= new SqlDataAdapter(SqlSelect, myConnectionSql);
+            SqlDataAdapter theDataAdapter= new SqlDataAdapter(SqlSelect, myConnectionSql);
             DataSet theDataSet=new DataSet();
-            theTable.Fill(theDataSet);
+            theDataAdapter.Fill(theDataSet);
             ds = theDataSet;
-            da = theTable;
+            da = theDataAdapter;
 
             return theDataSet;
         }
         public DataSet GetDataSet(String SqlSelect, out int theRecordCount)
         {
 
-            SqlDataAdapter theTable = new SqlDataAdapter(SqlSelect, myConnectionSql);
+            SqlDataAdapter theDataAdapter = new SqlDataAdapter(SqlSelect, myConnectionSql);
             DataSet theDataSet = new DataSet();
-            theTable.Fill(theDataSet);
+            theDataAdapter.Fill(theDataSet);
             ds = theDataSet;
-            da = theTable;
+            da = theDataAdapter;
             theRecordCount = ds.Tables[0].Rows.Count;
             return theDataSet;
         }
@@ -41,11 +41,11 @@ namespace MyWebAPI {
         {
             try
             {
-                SqlDataAdapter theTable = new SqlDataAdapter(SqlSelect, myConnectionSql);
+                SqlDataAdapter theDataAdapter = new SqlDataAdapter(SqlSelect, myConnectionSql);
                 DataSet theDataSet = new DataSet();
-                theTable.Fill(theDataSet);
+                theDataAdapter.Fill(theDataSet);
                 ds = theDataSet;
-                da = theTable;
+                da = theDataAdapter;
                 theRecordCount = ds.Tables[0].Rows.Count;
                 theErrorMessage = "";
                 return theDataSet;
@@ -97,11 +97,11 @@ namespace MyWebAPI {
         public DataSet GetDataSetUsingCmdObj(SqlCommand theCommand)
         {
             theCommand.Connection = myConnectionSql;
-            SqlDataAdapter theTable = new SqlDataAdapter(theCommand);
+            SqlDataAdapter theDataAdapter = new SqlDataAdapter(theCommand);
             DataSet theDataSet = new DataSet();
-            theTable.Fill(theDataSet);
+            theDataAdapter.Fill(theDataSet);
             ds = theDataSet;//assign class DataSet ds to local DataSet so GetRows and GetField work.
-            da = theTable;
+            da = theDataAdapter;
             return theDataSet;
         }
         public DataRow GetRow(DataSet theDataSet, int theRow)
