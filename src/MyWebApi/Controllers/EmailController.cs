@@ -29,7 +29,7 @@ namespace MyWebAPI.Controllers
 
                     var ErrorDetailsObject = JsonConvert.DeserializeObject<Errors>(eachSubscription.EmailBody);
 
-                    string templateText = File.ReadAllText(ResolveTemplatePath(HttpContext.Current.Server.MapPath("~/Templates/"), eachSubscription.EmailTemplate + "." + "cshtml"));
+                    string templateText = File.ReadAllText(ResolveTemplatePath(HttpContext.Current.Server.MapPath("~/Templates/"), eachSubscription.EmailTemplate + ".cshtml"));
                     eachSubscription.EmailBody = Razor.Parse(templateText, ErrorDetailsObject);
                     eachSubscription.EmailSubject = Razor.Parse("@MyWebAPI.Resources.Language.ErrorEmailTitle");
                     SmtpClient smtp = new SmtpClient();
